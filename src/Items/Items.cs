@@ -1,0 +1,7 @@
+using Sellerix.Storage.Interfaces;
+
+namespace Sellerix.Storage.Items;
+
+public class StorageInstance : IStorageItemInstance;
+
+public class StorageItemMetadata : IStorageItemMetadata;

@@ -1,0 +1,3 @@
+namespace Sellerix.Storage.SharedState;
+
+public class StorageSharedState;
