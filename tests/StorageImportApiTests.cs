@@ -19,7 +19,8 @@ public class StorageImportApiTests
             await scope.ServiceProvider.GetRequiredService<IStorageImportApi>().Import(branchId,
             [
                 ("ItemGrid.json", $$$"""[{"Key":{"Id":1},"Value":{"Name":"Sword"}},{"Key":{"Id":2},"Value":{"Name":"{{{shieldName}}}"}}]"""),
-                ("ItemGrid.Localization.json", """[{"Key":{"Id":1},"Value":{"Title":"Schwert"}}]""")
+                ("ItemGrid.Localization.json", """[{"Key":{"Id":1},"Value":{"Title":"Schwert"}}]"""),
+                ("ItemGrid.Extra.json", null)
             ], CancellationToken.None);
         }
 

@@ -70,11 +70,11 @@ public class StorageImportApi : IStorageImportApi
             {
                 if (jsonFileName.Contains("Localization"))
                 {
-                    lastDomainData.AddRange(JsonConvert.DeserializeObject<List<KeyValuePair<JObject, JObject>>>(jsonFileContent ?? "")!);
+                    lastDomainData.AddRange(JsonConvert.DeserializeObject<List<KeyValuePair<JObject, JObject>>>(jsonFileContent ?? "") ?? []);
                 } 
                 else 
                 { 
-                    orderedData.AddRange(JsonConvert.DeserializeObject<List<KeyValuePair<JObject, JObject>>>(jsonFileContent ?? "")!);
+                    orderedData.AddRange(JsonConvert.DeserializeObject<List<KeyValuePair<JObject, JObject>>>(jsonFileContent ?? "") ?? []);
                 }
             }
             if (orderedData.Count != 0) 
