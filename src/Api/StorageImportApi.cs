@@ -79,8 +79,8 @@ public class StorageImportApi : IStorageImportApi
             }
             if (orderedData.Count != 0) 
             {
-                var error = "";
-                var changedKeys = new HashSet<long>();
+                string error;
+                HashSet<long> changedKeys;
                 bool firstTime;
                 var storageVersionManager = _storageVersionManagerRepository.Create(Guid.Empty, CustomDate.Now, "Grid " + gridName + " import from json.", null, null);
                 var versionBranchReference = _versionBranchReferenceRepository.Create(0, branchId, storageVersionManager, null);
